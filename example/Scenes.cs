@@ -27,7 +27,7 @@ public static class Scenes {
 
 		var rig = Child("Rig", player.transform, new Vector3(0, 1, 0));
 		rig.gameObject.AddComponent<CamController>();
-		Child("Camera", rig, new Vector3(0, 2, -2)).gameObject.AddComponent<Camera>();
+		Child("Camera", rig, new Vector3(0, 1, -2)).gameObject.AddComponent<Camera>();
 
 		var area = new GameObject("Joystick", typeof(RectTransform));
 		area.AddComponent<MoveVJ>();
@@ -52,8 +52,8 @@ public static class Scenes {
 
 		pc.Enemies = new[]{ Prefab("Zombie", "Monster", 2, 10, 2, 2, "Player", "Friend"), Prefab("Ghoul", "Monster", 3, 15, 3, 2.5f, "Player", "Friend") };
 		pc.FriendlySkeleton = new[]{ Prefab("Skeleton", "Friend", 10, 15, 3, 3.5f, "Monster"), Prefab("Knight", "Friend", 20, 30, 5, 3.5f, "Monster") };
-		pc.enemiesSpawns = new[]{ Spawn(0, 25), Spawn(25, 0), Spawn(-20, -15) };
-		pc.friendlySpawns = new[]{ Spawn(1.5f, 0), Spawn(-1.5f, 0) };
+		pc.enemiesSpawns = new[]{ Child("Spawn", null, new Vector3(0, 0, 25)), Child("Spawn", null, new Vector3(25, 0, 0)), Child("Spawn", null, new Vector3(-20, 0, -15)) };
+		pc.friendlySpawns = new[]{ Child("Spawn", player.transform, new Vector3(1.5f, 0, 0)), Child("Spawn", player.transform, new Vector3(-1.5f, 0, 0)) };
 
 		pc.skeletons = new[]{ Press("Summon1", () => pc.SpawnFriendly(0)), Press("Summon2", () => pc.SpawnFriendly(1)) };
 		for(int i = 0; i < pc.skeletons.Length; i++) Label("Price" + (i + 1)).transform.parent = pc.skeletons[i].transform;
@@ -69,7 +69,7 @@ public static class Scenes {
 		unit.AddComponent<Animator>().AddClip("Attack", 0.8f, "AttackEvent");
 		unit.AddComponent<AudioSource>();
 		var stats = unit.AddComponent<Stats>();
-		stats.HP_max = hp;
+		stats.HP_max = stats.HP_cur = hp;
 		stats.damage = damage;
 		stats.targets = targets.ToList();
 		stats.hits = new[]{ Clip("hit") };
@@ -95,15 +95,9 @@ public static class Scenes {
 
 	static Transform Child(string name, Transform parent, Vector3 localPosition, params Type[] transformType){
 		var child = new GameObject(name, transformType).transform;
-		child.parent = parent;
-		child.position = parent.position + localPosition;
+		if(parent) child.parent = parent;
+		child.position = (parent ? parent.position : Vector3.zero) + localPosition;
 		return child;
-	}
-
-	static Transform Spawn(float x, float z){
-		var spawn = new GameObject("Spawn").transform;
-		spawn.position = new Vector3(x, 0, z);
-		return spawn;
 	}
 
 	static AudioClip Clip(string name){ return new AudioClip{ name = name }; }
