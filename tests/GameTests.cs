@@ -15,6 +15,7 @@ public class GameTests {
 	}
 
 	bool Off(string button){ return !GameObject.Find(button).GetComponent<Button>().interactable; }
+	GameObject Prefab(Component monster){ return pc.Enemies.First(e => monster.gameObject.name == e.name + "(Clone)"); }
 
 	[Fact]
 	public void KeysMoveAtSpeedRunGoesForwardFasterAndBlockStops(){
@@ -90,7 +91,7 @@ public class GameTests {
 	[Fact]
 	public void WavesComeEveryTwentyFiveSecondsStrongerAndWithinTheCap(){
 		player.GetComponent<Stats>().HP_max = player.GetComponent<Stats>().HP_cur = 1e6f;
-		float Extra(Stats m){ return m.HP_max - pc.Enemies.First(e => m.gameObject.name == e.name + "(Clone)").GetComponent<Stats>().HP_max; }
+		float Extra(Stats m){ return m.HP_max - Prefab(m).GetComponent<Stats>().HP_max; }
 		var monsters = Object.FindObjectsOfType<Stats>().Where(s => s.tag == "Monster").ToList();
 		Assert.InRange(monsters.Count, 4, 6);
 		Assert.Equal(monsters.Count, pc.monstersCount);
@@ -159,5 +160,82 @@ public class GameTests {
 		pc.UpHealthCur();
 		Assert.Equal(5, pc.money);
 		Assert.Equal("1", Play.Text("MaxHPLevel"));
+	}
+
+	[Fact]
+	public void MonstersHuntThePlayerRunningFromAfarThenTurnAndAttack(){
+		var monster = Object.FindObjectOfType<AIController>().transform;
+		float speed = Prefab(monster).GetComponent<NavMeshAgent>().speed, before = Vector3.Distance(monster.position, player.position);
+		Program.Command("wait 1");
+		Assert.True(monster.GetComponent<Animator>().GetBool("Run"));
+		Assert.Equal(before - speed * 1.6f, Vector3.Distance(monster.position, player.position), 0.2f);
+		Program.Command("wait 9");
+		Assert.InRange(Vector3.Angle(player.position - monster.position, monster.forward), 0, 10);
+		Assert.True(player.GetComponent<Stats>().HP_cur < 45);
+	}
+
+	[Fact]
+	public void AlliesTrailThePlayerFightMonstersInSightAndComeBack(){
+		var monsters = Object.FindObjectsOfType<Stats>().Where(s => s.tag == "Monster").ToList();
+		monsters.Skip(1).ToList().ForEach(m => Object.Destroy(m.gameObject));
+		var monster = monsters[0];
+		Program.Command("click Summon1");
+		var ally = Object.FindObjectsOfType<AIController>().Last().transform;
+		Program.Command("wait 1");
+		Assert.InRange(Vector3.Distance(ally.position, player.position - player.forward), 0, 1.6f);
+
+		monster.HP_cur = 100;
+		monster.transform.position = new Vector3(7, 0, -1);
+		Program.Command("wait 2.5");
+		Assert.True(monster.HP_cur < 100);
+		monster.SetDamage(1000);
+		Program.Command("wait 5");
+		Assert.InRange(Vector3.Distance(ally.position, player.position - player.forward), 0, 1.6f);
+	}
+
+	[Fact]
+	public void AttacksHitAheadBlocksTakeAFifthAndTheDeadPayFreeTheirSlotAndStop(){
+		var stats = player.GetComponent<Stats>();
+		var monster = Object.FindObjectsOfType<Stats>().First(s => s.tag == "Monster");
+		monster.transform.position = player.position + player.forward * 1.5f;
+		Program.Command("click Attack");
+		Program.Command("wait 0.9");
+		Assert.Equal(monster.HP_max - 5, monster.HP_cur);
+
+		Program.Command("down Block");
+		stats.SetDamage(5);
+		Assert.Equal(49, stats.HP_cur, 1);
+		Program.Command("up Block");
+		stats.SetDamage(5);
+		Assert.Equal(44, stats.HP_cur, 1);
+
+		int money = pc.money, count = pc.monstersCount, price = monster.GetComponent<AIController>().price;
+		monster.SetDamage(1000);
+		Assert.Equal(money + price, pc.money);
+		Assert.Equal(count - 1, pc.monstersCount);
+		Assert.Equal(1, pc.killedMonsters);
+		Assert.False(monster || monster.GetComponent<AIController>() || monster.GetComponent<NavMeshAgent>());
+		Assert.DoesNotContain(Physics.OverlapSphere(monster.transform.position, 0), c => c.gameObject == monster.gameObject);
+		var where = monster.transform.position;
+		Program.Command("wait 1");
+		Assert.True(where == monster.transform.position);
+
+		Program.Command("click Summon1");
+		Program.Command("wait 0.1");
+		Object.FindObjectsOfType<Stats>().Last().SetDamage(1000);
+		Assert.Equal(0, pc.friendCount);
+	}
+
+	[Fact]
+	public void ThePlayersDeathSavesABetterRecordAndTheMenuShowsItFourSecondsLater(){
+		PlayerPrefs.SetInt("best", 0);
+		Object.FindObjectsOfType<Stats>().First(s => s.tag == "Monster").SetDamage(1000);
+		player.GetComponent<Stats>().SetDamage(1000);
+		Assert.Equal("0/50", Play.Text("HPText"));
+		Assert.Equal(1, PlayerPrefs.GetInt("best"));
+		Program.Command("wait 3.9");
+		Assert.NotNull(GameObject.Find("HPText"));
+		Program.Command("wait 0.2");
+		Assert.Equal(" Your  best:  1", Play.Text("best"));
 	}
 }

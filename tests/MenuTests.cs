@@ -7,11 +7,11 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public static class Play {
-	/// Loads a scene the way the program does and runs its first frame.
+	/// Loads a scene the way the program does and runs its first frames.
 	public static void Scene(int level){
 		Application.buildScene = Scenes.Build;
 		Application.LoadLevel(level);
-		Application.Run(0);
+		Application.Run(0.1f);
 	}
 	public static string Text(string name){ return GameObject.Find(name).GetComponent<Text>().text; }
 }
