@@ -164,7 +164,7 @@ namespace UnityEngine {
 
 		static void Frame(float deltaTime){
 			if(levelToLoad != null){
-				GameObject.scene.ToArray().ToList().ForEach(Object.Destroy);
+				GameObject.scene.ToList().ForEach(Object.Destroy);
 				buildScene(levelToLoad.Value);
 				levelToLoad = null;
 			}
