@@ -21,7 +21,7 @@ public static class Program {
 		var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		float Number(int i) => float.Parse(words[i]);
 		PointerEventData Pointer() => new PointerEventData{ position = new Vector2(Number(1), Number(2)), delta = new Vector2(Number(1), Number(2)) };
-		var stick = UnityEngine.Object.FindObjectOfType<MoveVJ>();
+		MoveVJ Stick() => UnityEngine.Object.FindObjectOfType<MoveVJ>();
 		switch(words.FirstOrDefault()){
 			case "wait": Application.Run(Number(1)); break;
 			case "click":
@@ -31,9 +31,9 @@ public static class Program {
 			case "down": GameObject.Find(words[1]).GetComponent<IPointerDownHandler>().OnPointerDown(new PointerEventData()); break;
 			case "up": GameObject.Find(words[1]).GetComponent<IPointerUpHandler>().OnPointerUp(new PointerEventData()); break;
 			case "axis": Input.axes[words[1]] = Number(2); break;
-			case "touch": stick.OnPointerDown(Pointer()); break;
-			case "drag": stick.OnDrag(Pointer()); break;
-			case "release": stick.OnPointerUp(new PointerEventData()); break;
+			case "touch": Stick().OnPointerDown(Pointer()); break;
+			case "drag": Stick().OnDrag(Pointer()); break;
+			case "release": Stick().OnPointerUp(new PointerEventData()); break;
 			case "swipe":
 				var swipe = UnityEngine.Object.FindObjectOfType<SwipeRotation>();
 				swipe.OnDrag(Pointer());
