@@ -197,8 +197,8 @@ public class PlayerController : MonoBehaviour {
 		}else{
 			direction.y = -1;
 		}
-		// Input is taken relative to the camera rig.
-		direction = cam.TransformDirection(direction);
+		// Input is taken relative to the camera rig's heading, so its pitch does not tilt the movement.
+		direction = Quaternion.Euler(0, cam.eulerAngles.y, 0) * direction;
 
 		if(!Anim.GetBool("Block")){
 			ChC.Move(direction * speed_move * Time.deltaTime);

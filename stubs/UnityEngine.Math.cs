@@ -51,6 +51,7 @@ namespace UnityEngine {
 		public static Quaternion Euler(Vector3 e){
 			return new Quaternion(N.Quaternion.CreateFromYawPitchRoll(e.y * MathF.PI / 180, e.x * MathF.PI / 180, e.z * MathF.PI / 180));
 		}
+		public static Quaternion Euler(float x, float y, float z){ return Euler(new Vector3(x, y, z)); }
 		public static Quaternion LookRotation(Vector3 forward){
 			var f = forward.normalized;
 			return Euler(new Vector3(-MathF.Asin(f.y), MathF.Atan2(f.x, f.z)) * (180 / MathF.PI));

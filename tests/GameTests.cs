@@ -19,6 +19,7 @@ public class GameTests {
 
 	[Fact]
 	public void KeysMoveAtSpeedRunGoesForwardFasterAndBlockStops(){
+		Program.Command("swipe 0 -60000");
 		Program.Command("axis Vertical 1");
 		Program.Command("wait 1");
 		Assert.Equal(6, player.position.z, 1);
