@@ -85,7 +85,7 @@ public class AIController : MonoBehaviour {
 
 
 
-			localTarget = transform.TransformDirection(localTarget);
+			localTarget = transform.InverseTransformDirection(localTarget);
 			localTarget.Normalize();
 			stats.Anim.SetFloat("Horizontal",localTarget.x);
 			stats.Anim.SetFloat("Vertical",localTarget.z);

@@ -38,6 +38,7 @@ namespace UnityEngine {
 		/// Turns about its own axes.
 		public void Rotate(Vector3 eulers){ localRotation = localRotation * Quaternion.Euler(eulers); }
 		public Vector3 TransformDirection(Vector3 direction){ return rotation * direction; }
+		public Vector3 InverseTransformDirection(Vector3 direction){ return Quaternion.Inverse(rotation) * direction; }
 		public Transform GetChild(int index){ return children[index]; }
 	}
 

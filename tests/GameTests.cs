@@ -170,6 +170,10 @@ public class GameTests {
 		Program.Command("wait 1");
 		Assert.True(monster.GetComponent<Animator>().GetBool("Run"));
 		Assert.Equal(before - speed * 1.6f, Vector3.Distance(monster.position, player.position), 0.2f);
+		monster.rotation = Quaternion.Euler(0, 90, 0);
+		monster.position = player.position + new Vector3(0, 0, 10);
+		Program.Command("wait 0");
+		Assert.Equal(1, monster.GetComponent<Animator>().GetFloat("Horizontal"), 2);
 		Program.Command("wait 9");
 		Assert.InRange(Vector3.Angle(player.position - monster.position, monster.forward), 0, 10);
 		Assert.True(player.GetComponent<Stats>().HP_cur < 45);
