@@ -63,7 +63,7 @@ public class AIController : MonoBehaviour {
 				// Aims one unit behind the followed transform so allies trail it instead of
 				// overlapping it.
 				NMA.SetDestination(follow.position - follow.forward);
-				localTarget = mainTarget - transform.position;
+				localTarget = follow.position - follow.forward - transform.position;
 			}else{
 				NMA.SetDestination(mainTarget);
 				localTarget = mainTarget - transform.position;
@@ -112,6 +112,7 @@ public class AIController : MonoBehaviour {
 	void UpdateTarget(){
 		if(targetsList.Count>0){
 			float minDistance = 99;
+			curTarget = null;
 			for(int i=0; i<targetsList.Count;i++){
 				// Drops entries that lost their Stats (dead units) or a player whose
 				// PlayerController was destroyed on death. The i-- keeps the index on the element

@@ -205,7 +205,7 @@ public class PlayerController : MonoBehaviour {
 		}
 
 		if(stats.HP_cur<stats.HP_max){
-			stats.HP_cur += Time.deltaTime*0.5f;
+			stats.HP_cur = Mathf.Min(stats.HP_cur + Time.deltaTime*0.5f, stats.HP_max);
 		}
 
 	}

@@ -34,6 +34,8 @@ public class Stats : MonoBehaviour {
 	}
 	
 	public void SetDamage(float damage){
+		// The dead take no more hits, so the death bookkeeping runs once.
+		if(HP_cur<=0) return;
 		if(Anim.GetBool("Block")){
 			// A block takes 20% of the damage, so 5 becomes 1.
 			HP_cur -= damage*0.2f;

@@ -74,6 +74,7 @@ namespace UnityEngine {
 
 	public static class Mathf {
 		public static float Abs(float f){ return Math.Abs(f); }
+		public static float Min(float a, float b){ return Math.Min(a, b); }
 		public static float Clamp(float value, float min, float max){ return Math.Max(min, Math.Min(max, value)); }
 		public static float Clamp01(float value){ return Clamp(value, 0, 1); }
 		public static float Lerp(float a, float b, float t){ return a + (b - a) * Clamp01(t); }
