@@ -53,7 +53,7 @@ public class AIController : MonoBehaviour {
 				angle = 0;
 				if(NMA.remainingDistance <= NMA.stoppingDistance){
 					angle = Mathf.Abs(Vector3.Angle(curTarget.position - transform.position,transform.forward));
-					if(Mathf.Abs(Vector3.Angle(curTarget.position - transform.position,transform.forward))>10){
+					if(angle>10){
 						Rotate((curTarget.position - transform.position).normalized);
 					}else{
 						stats.Attack();
