@@ -29,13 +29,11 @@ public class VirtualJoystick : MonoBehaviour, IDragHandler, IPointerDownHandler,
 		if (RectTransformUtility.ScreenPointToLocalPointInRectangle(axisObject, ped.position, ped.pressEventCamera, out position)) {
 			// Dividing by joystickRange and doubling makes half the range full input. For example,
 			// range 100 and a 50 drag give x = 1.
-			position.x = (position.x / joystickRange);
-			position.y = (position.y / joystickRange);
+			position.x = position.x / joystickRange;
+			position.y = position.y / joystickRange;
 
-			float x = (axisObject.pivot.x == 1) ? position.x * 2 : position.x * 2;
-			float z = (axisObject.pivot.y == 1) ? position.y * 2 : position.y * 2;
-			InputDirection.x = x;
-			InputDirection.z = z;
+			InputDirection.x = position.x * 2;
+			InputDirection.z = position.y * 2;
 			
 			if(InputDirection.magnitude>1)InputDirection.Normalize();
 			

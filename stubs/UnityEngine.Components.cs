@@ -44,7 +44,6 @@ namespace UnityEngine {
 
 	/// On the screen-space canvas a UI object's position is in screen points.
 	public class RectTransform : Transform {
-		public Vector2 pivot = new Vector2(0.5f, 0.5f);
 		public Vector2 anchoredPosition {
 			get { return localPosition; }
 			set { localPosition = value; }
