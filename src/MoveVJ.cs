@@ -22,7 +22,7 @@ public class MoveVJ : MonoBehaviour, IDragHandler, IPointerDownHandler, IPointer
 		// The stick moves to the touch point only if not already held. Release puts it back at its
 		// start position.
 		if(!VJ.touched){
-			VJ_RT.anchoredPosition = new Vector3(ped.position.x, ped.position.y);
+			VJ_RT.anchoredPosition = ped.position;
 			// Forwarding the press lets the stick read input immediately.
 			VJ.OnPointerDown(ped);
 		}
