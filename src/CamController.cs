@@ -40,8 +40,7 @@ public class CamController : MonoBehaviour {
 			Anim.SetBool("RotateB",false);
 		}
 
-		Vector3 newAngle = new Vector3(rotY,transform.eulerAngles.y);
-		transform.eulerAngles = newAngle;
+		transform.eulerAngles = new Vector3(rotY,transform.eulerAngles.y);
 		// Yaw turns the player's body rather than the rig, and stops once dead.
 		if(!Anim.GetBool("Death")) target.transform.Rotate(new Vector3(0, rotX, 0));
 

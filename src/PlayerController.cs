@@ -215,7 +215,7 @@ public class PlayerController : MonoBehaviour {
 		HP_base.value = money/30.0f;
 		moneyText.text = killedMonsters.ToString();
 		HPText.text = ((int)stats.HP_cur).ToString() + "/" + stats.HP_max.ToString();
-		ManaText.text = (money).ToString() + "/" + 30;
+		ManaText.text = money.ToString() + "/" + 30;
 
 		Friends.text = friendCount.ToString();
 	}
